@@ -81,6 +81,7 @@ namespace GaldaBex
 			this.preloadWB.Name = "preloadWB";
 			this.preloadWB.Size = new System.Drawing.Size(1264, 682);
 			this.preloadWB.TabIndex = 6;
+			this.preloadWB.Visible = false;
 			// 
 			// AGLauncherForm
 			// 

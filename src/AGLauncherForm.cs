@@ -56,6 +56,7 @@ namespace GaldaBex
         public AGLauncherForm(string url)
         {
             InitializeComponent();
+            InitBroswer(url);
 
             Uri uri = new Uri(url);
             isEndLoading = true;
