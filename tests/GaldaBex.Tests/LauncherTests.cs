@@ -31,7 +31,7 @@ namespace GaldaBex.Tests
 
         private static string Page(string path)
         {
-            return new Uri(Path.Combine(site, "x")).ToString().TrimEnd('x') + path;
+            return new Uri(site + "/").AbsoluteUri + path;
         }
 
         private AGLauncherForm OpenMainWindow(string url)
@@ -192,6 +192,7 @@ namespace GaldaBex.Tests
             AGLauncherConfig.defaultUrl = Page("index.htm");
             Thread program = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(typeof(AGLauncherForm).Assembly.Location));
             program.SetApartmentState(ApartmentState.STA);
+            program.IsBackground = true;
             program.Start();
             AGLauncherForm main = null;
             Assert.True(SpinWait.SpinUntil(() => (main = Application.OpenForms.OfType<AGLauncherForm>().FirstOrDefault()) != null && main.IsHandleCreated, 30000));
