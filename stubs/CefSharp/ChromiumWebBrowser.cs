@@ -113,7 +113,8 @@ namespace CefSharp.WinForms
 
         internal void Browse(string url, string html)
         {
-            if (RequestHandler != null && RequestHandler.OnBeforeBrowse(this, null, null, new Request { Url = url }, false)) return;
+            Request request = new Request { Url = url };
+            if (RequestHandler != null && RequestHandler.OnBeforeBrowse(this, null, null, request, false)) return;
             Address = url;
             if (html == null)
             {
@@ -127,7 +128,6 @@ namespace CefSharp.WinForms
                     CefCustomScheme scheme = Cef.IsInitialized ? Cef.Settings.Schemes.Find(s => s.SchemeName == uri.Scheme) : null;
                     if (scheme != null)
                     {
-                        Request request = new Request { Url = url };
                         IResourceHandler handler = scheme.SchemeHandlerFactory.Create(null, null, uri.Scheme, request);
                         if (!handler.ProcessRequestAsync(request, new Callback())) throw new WebException("The " + uri.Scheme + " handler refused " + url);
                         body = ReadAll(handler.Stream);
