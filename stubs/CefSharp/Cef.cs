@@ -31,12 +31,11 @@ namespace CefSharp
     public static class Cef
     {
         internal static CefSettings Settings;
-        public static bool IsInitialized { get; private set; }
+        public static bool IsInitialized { get { return Settings != null; } }
 
         public static bool Initialize(CefSettings settings)
         {
             Settings = settings;
-            IsInitialized = true;
             return true;
         }
     }
