@@ -149,7 +149,7 @@ namespace GaldaBex
             string fullScreen = HttpUtility.ParseQueryString(uri.Query).Get("fullScreen");
             string code = HttpUtility.ParseQueryString(uri.Query).Get("code");
             
-            if (fullScreen != null)
+            if (fullScreen != null && (fullScreen.Contains("true") || fullScreen.Contains("True")))
             {
                 if (fullScreen.Contains("true") || fullScreen.Contains("True"))
                 {
@@ -403,12 +403,12 @@ namespace GaldaBex
         /// <summary>
         /// 执行JS函数
         /// </summary>
-        private void button2_Click(object sender, EventArgs e)
+        private async void button2_Click(object sender, EventArgs e)
         {
             var task = Browser.EvaluateScriptAsync("Date()");
-            task.Wait();
+            await task;
             object isNull = task.Result.Result;
-            if ((bool)isNull)
+            if (isNull is bool && (bool)isNull)
             {
                 Close();
             }

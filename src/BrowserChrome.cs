@@ -63,8 +63,7 @@ namespace GaldaBex
             public bool OnBeforeBrowse(CefSharp.IWebBrowser browserControl, CefSharp.IBrowser browser, CefSharp.IFrame frame, CefSharp.IRequest request, bool isRedirect)
             {
                 Log.DebugPrint("request:" + request.Url);
-                refChrome.BeforeNavNow(request.Url);
-                return false;
+                return refChrome.BeforeNavNow(request.Url);
             }
 
             public CefSharp.CefReturnValue OnBeforeResourceLoad(CefSharp.IWebBrowser browserControl, CefSharp.IBrowser browser, CefSharp.IFrame frame, CefSharp.IRequest request, CefSharp.IRequestCallback callback)
@@ -155,7 +154,7 @@ namespace GaldaBex
                 var requestedFilePath = frontendFolderPath + request.Url.Substring("myapps://".Length);
                 Log.DebugPrint("requestedFilePath(Exist:"+System.IO.File.Exists(requestedFilePath)+"):" + requestedFilePath);
 
-                if (System.IO.File.Exists(requestedFilePath))
+                if (System.IO.File.Exists(requestedFilePath) && System.IO.Path.GetFullPath(requestedFilePath).StartsWith(System.IO.Path.GetFullPath(frontendFolderPath), StringComparison.Ordinal))
                 {
                     byte[] bytes = System.IO.File.ReadAllBytes(requestedFilePath);
 
@@ -305,10 +304,8 @@ namespace GaldaBex
             settings.CefCommandLineArgs.Add("enable-media-stream", "enable-media-stream");
             settings.CefCommandLineArgs.Add("ppapi-flash-path", pepflashllPath);
             settings.CefCommandLineArgs.Add("plugin-policy", "allow");
-            settings.CefCommandLineArgs.Add("disable-web-security", "1");
             settings.CefCommandLineArgs.Add("user-data-dir", "1");
             settings.CefCommandLineArgs.Add("user-gesture-required-for-cross-origin", "1");
-            settings.CefCommandLineArgs.Add("allow-running-insecure-content", "1");
             
             if (!string.IsNullOrEmpty(proxy))
             {
@@ -376,7 +373,7 @@ namespace GaldaBex
                                 var response = t.Result;
                                 result = response.Success ? (response.Result ?? "null") : response.Message;
                             }
-                        }, TaskScheduler.Default);
+                        }, TaskScheduler.Default).Wait();
                     }
 
 

@@ -71,6 +71,16 @@ namespace GaldaBex
             browser.IsWebBrowserContextMenuEnabled = false;
             browser.AllowWebBrowserDrop = false;
             browser.WebBrowserShortcutsEnabled = true;
+            browser.Navigating += (s, e) =>
+            {
+                BrowserChrome.OnBeforeEventArgs onBeforeEventArgs = new BrowserChrome.OnBeforeEventArgs();
+                onBeforeEventArgs.url = e.Url.ToString();
+                BeforeNav?.Invoke(this, onBeforeEventArgs);
+                e.Cancel = onBeforeEventArgs.stopBrowsing;
+            };
+            browser.Navigated += (s, e) => onNavigate?.Invoke(this, e);
+            browser.DocumentCompleted += (s, e) => OnDocumentCompleted(e);
+            browser.FileDownload += (s, e) => onBeforeDownloadFired?.Invoke(this, e);
             
             return true;
         }
@@ -92,7 +102,7 @@ namespace GaldaBex
 
         public string getUrl()
         {
-            return browser.Url.AbsolutePath;
+            return browser.Url?.AbsoluteUri;
         }
 
         public void DocumentCompletedNow()

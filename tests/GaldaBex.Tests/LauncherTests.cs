@@ -99,7 +99,7 @@ namespace GaldaBex.Tests
             OpenGame(main, "?id=4&code=AGIN");
             Assert.Same(agin, AGLauncherForm.gamePopupList.Single());
 
-            OpenGame(main, "?id=2&code=XIN");
+            OpenGame(main, "?id=2&code=XIN&fullScreen=false");
             Assert.Equal(new Size(1034, 673), AGLauncherForm.gamePopupList.Last().Size);
             OpenGame(main, "?lang=zh_TW");
             Assert.Equal(new Size(1034, 640), AGLauncherForm.gamePopupList.Last().Size);
@@ -158,6 +158,9 @@ namespace GaldaBex.Tests
             core.Navigate(Page("index.htm"));
             Assert.Equal(new[] { Page("index.htm") }, navigations);
             Assert.Equal(1, completed);
+            core.BeforeNav += (s, e) => ((BrowserChrome.OnBeforeEventArgs)e).stopBrowsing = ((BrowserChrome.OnBeforeEventArgs)e).url.Contains("list.htm");
+            core.Navigate(Page("list.htm"));
+            Assert.Equal(Page("index.htm"), core.getUrl());
 
             string unreachable = "http://localhost:1/index.htm";
             core.Navigate(unreachable);
@@ -184,11 +187,20 @@ namespace GaldaBex.Tests
         }
 
         [Fact]
+        public void InternetExplorerCoreHasNoUrlBeforeItsFirstPage()
+        {
+            IWebCoreChangable core = BrowserCoreFactory.GetWebCore(BrowserCoreFactory.CoreType.InternetExplorer);
+
+            Assert.Null(core.getUrl());
+        }
+
+        [Fact]
         public void MyappsSchemeServesTheLocalFolderAfterTheStart()
         {
-            string localFile = new BrowserChrome.CustomProtocolSchemeHandler().frontendFolderPath + "pages/page.htm";
-            Directory.CreateDirectory(Path.GetDirectoryName(localFile));
-            File.WriteAllText(localFile, "<html><head><title>Local</title></head></html>");
+            string folder = new BrowserChrome.CustomProtocolSchemeHandler().frontendFolderPath;
+            Directory.CreateDirectory(folder + "pages");
+            File.WriteAllText(folder + "pages/page.htm", "<html><head><title>Local</title></head></html>");
+            File.WriteAllText(folder + "pages/../../outside.htm", "<html><head><title>Outside</title></head></html>");
             AGLauncherConfig.defaultUrl = Page("index.htm");
             Thread program = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(typeof(AGLauncherForm).Assembly.Location));
             program.SetApartmentState(ApartmentState.STA);
@@ -202,6 +214,8 @@ namespace GaldaBex.Tests
             core.Navigate("myapps://pages/page.htm");
             Assert.Equal("myapps://pages/page.htm", core.getUrl());
             core.Navigate("myapps://pages/missing.htm");
+            Assert.Equal(BrowserChrome.ERROR_URL, core.getUrl());
+            core.Navigate("myapps://pages/../../outside.htm");
             Assert.Equal(BrowserChrome.ERROR_URL, core.getUrl());
 
             main.Invoke((Action)(() =>
