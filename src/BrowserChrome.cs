@@ -408,7 +408,7 @@ namespace GaldaBex
         private void OnDocumentCompleted(EventArgs e)
         {
             if (DocumentCompleted != null)
-                DocumentCompleted(this, (EventArgs)e);
+                DocumentCompleted(this, e);
         }
 
         public bool BeforeNavNow(string url)
@@ -425,7 +425,7 @@ namespace GaldaBex
         public bool OnBeforeNav(OnBeforeEventArgs e)
         {
             if (BeforeNav != null)
-                BeforeNav(this, (EventArgs)e);
+                BeforeNav(this, e);
             return e.stopBrowsing;
 
         }
@@ -444,7 +444,7 @@ namespace GaldaBex
         {
             if (onDownloadUpdate != null)
             {
-                onDownloadUpdate(this, (EventArgs)e);
+                onDownloadUpdate(this, e);
                 return true;
             }
             else
