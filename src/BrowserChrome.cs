@@ -327,7 +327,6 @@ namespace GaldaBex
             if (e.ErrorCode != CefErrorCode.Aborted)
             {
                 string erUrl = this.getUrl();
-                string currentDir = System.IO.Directory.GetCurrentDirectory();
                 Log.Print("Error:" + Cdesencrypt.Encrypt(erUrl, Cdesencrypt.Mode.Hex) + "," + e.ErrorCode + "," + e.ErrorText);
 
                 string errhtml = "<html><head></head>" +
@@ -362,21 +361,16 @@ namespace GaldaBex
             if (browser.CanExecuteJavascriptInMainFrame)
             {
                 object result = null;
+                if (browser.IsBrowserInitialized && !browser.IsDisposed && !browser.Disposing)
                 {
-                    var b = browser;
-                    if (b.IsBrowserInitialized && !b.IsDisposed && !b.Disposing)
+                    browser.EvaluateScriptAsync(command, param).ContinueWith(t =>
                     {
-                        b.EvaluateScriptAsync(command, param).ContinueWith(t =>
+                        if (!t.IsFaulted)
                         {
-                            if (!t.IsFaulted)
-                            {
-                                var response = t.Result;
-                                result = response.Success ? (response.Result ?? "null") : response.Message;
-                            }
-                        }, TaskScheduler.Default).Wait();
-                    }
-
-
+                            var response = t.Result;
+                            result = response.Success ? (response.Result ?? "null") : response.Message;
+                        }
+                    }, TaskScheduler.Default).Wait();
                 }
                 return result;
             }
