@@ -405,10 +405,9 @@ namespace GaldaBex
         /// </summary>
         private async void button2_Click(object sender, EventArgs e)
         {
-            var task = Browser.EvaluateScriptAsync("Date()");
-            await task;
-            object isNull = task.Result.Result;
-            if (isNull is bool && (bool)isNull)
+            var response = await Browser.EvaluateScriptAsync("Date()");
+            object result = response.Result;
+            if (result is bool && (bool)result)
             {
                 Close();
             }
