@@ -56,7 +56,7 @@ namespace GaldaBex
         public AGLauncherForm(string url)
         {
             InitializeComponent();
-            InitBroswer(url);
+            InitBrowser(url);
 
             Uri uri = new Uri(url);
             isEndLoading = true;
@@ -72,7 +72,7 @@ namespace GaldaBex
                 if (Browser.Address.Contains("list.htm")) Height = (int)Math.Ceiling(Width * gameHallHeight / gameHallWidth);
             };
         }
-        private void InitBroswer(string url)
+        private void InitBrowser(string url)
         {
             try
             {
@@ -101,7 +101,7 @@ namespace GaldaBex
                 string url = (string)URL;
                 if (url.Contains("forwardGame"))
                 {
-                    InitBroswer(url);
+                    InitBrowser(url);
                     ieBrowser.Stop();
                     ieBrowser.Hide();
                     Cancel = true;
@@ -355,7 +355,7 @@ namespace GaldaBex
             string errMsg = string.Format("url: {0}\ncode: {1}\nmessage: {2}", args.FailedUrl, args.ErrorCode, args.ErrorText);
             Log.Error(errMsg);
         }
-        private static int countActivativedGamingWindow()
+        private static int countActivatedGamingWindow()
         {
             int i = 0;
             foreach(AGLauncherForm formTemp in gamePopupList)
@@ -438,7 +438,7 @@ namespace GaldaBex
 
             public bool OnBeforePopup(IWebBrowser browserControl, IBrowser browser, IFrame frame, string targetUrl, string targetFrameName, WindowOpenDisposition targetDisposition, bool userGesture, IPopupFeatures popupFeatures, IWindowInfo windowInfo, IBrowserSettings browserSettings, ref bool noJavascriptAccess, out IWebBrowser newBrowser)
             {
-                int activeCount = countActivativedGamingWindow();
+                int activeCount = countActivatedGamingWindow();
                 ChromiumWebBrowser chromiumWebBrowser = (ChromiumWebBrowser)browserControl;
                 Uri uri = new Uri(chromiumWebBrowser.Address);
                 if (activeCount >= 3 && targetUrl.Contains("/game/loading.htm"))

@@ -287,7 +287,7 @@ namespace GaldaBex
             Mxbase.Com.Log.Print("Init start");
             if (Cef.IsInitialized) return true;
             Mxbase.Com.Log.Print("Inside Init");
-            string pepflashllPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + "\\pepflashplayer.dll";
+            string pepflashDllPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + "\\pepflashplayer.dll";
              settings = new CefSettings()
             {
                 CachePath = Mxbase.Com.Log.filePath + "/cache"
@@ -302,7 +302,7 @@ namespace GaldaBex
             settings.LogSeverity = LogSeverity.Disable;
             settings.CefCommandLineArgs.Add("enable-npapi", "1");
             settings.CefCommandLineArgs.Add("enable-media-stream", "enable-media-stream");
-            settings.CefCommandLineArgs.Add("ppapi-flash-path", pepflashllPath);
+            settings.CefCommandLineArgs.Add("ppapi-flash-path", pepflashDllPath);
             settings.CefCommandLineArgs.Add("plugin-policy", "allow");
             settings.CefCommandLineArgs.Add("user-data-dir", "1");
             settings.CefCommandLineArgs.Add("user-gesture-required-for-cross-origin", "1");
