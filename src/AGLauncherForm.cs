@@ -151,42 +151,32 @@ namespace GaldaBex
             
             if (fullScreen != null && (fullScreen.Contains("true") || fullScreen.Contains("True")))
             {
-                if (fullScreen.Contains("true") || fullScreen.Contains("True"))
+                if (code == null || code.Length == 0 || code.Contains("AGIN")|| code.Contains("agin"))
                 {
-                    if (code == null || code.Length == 0 || code.Contains("AGIN")|| code.Contains("agin"))
+                    string gameId = HttpUtility.ParseQueryString(uri.Query).Get("id");
+                    int number = 0;
+                    if (gameId != null && int.TryParse(gameId, out number))
                     {
-                        string gameId = HttpUtility.ParseQueryString(uri.Query).Get("id");
-                        int number = 0;
-                        if (gameId != null && int.TryParse(gameId, out number))
+                        if (gamePopup.ContainsKey(gameLayout.AGIN))
                         {
-                            if (gamePopup.ContainsKey(gameLayout.AGIN))
+                            AGLauncherForm lastCurrentPopup = null;
+                            if (gamePopup.TryGetValue(gameLayout.AGIN, out lastCurrentPopup))
                             {
-                                AGLauncherForm lastCurrentPopup = null;
-                                if (gamePopup.TryGetValue(gameLayout.AGIN, out lastCurrentPopup))
-                                {
-                                    if (lastCurrentPopup.IsDisposed)
-                                    {
-                                        AGLauncherForm currentPopup = createPopup(gameLayout.FullScreen, url);
-                                        gamePopup.Remove(gameLayout.AGIN);
-                                        gamePopup.Add(gameLayout.AGIN, currentPopup);
-                                        gamePopupList.Add(currentPopup);
-                                        currentPopup.Show();
-                                    }
-                                    else
-                                    {
-                                        if (lastCurrentPopup.WindowState == FormWindowState.Minimized)
-                                        {
-                                            lastCurrentPopup.WindowState = FormWindowState.Normal;
-                                        }
-                                        lastCurrentPopup.Focus();
-                                    }
-                                }
-                                else
+                                if (lastCurrentPopup.IsDisposed)
                                 {
                                     AGLauncherForm currentPopup = createPopup(gameLayout.FullScreen, url);
+                                    gamePopup.Remove(gameLayout.AGIN);
                                     gamePopup.Add(gameLayout.AGIN, currentPopup);
                                     gamePopupList.Add(currentPopup);
                                     currentPopup.Show();
+                                }
+                                else
+                                {
+                                    if (lastCurrentPopup.WindowState == FormWindowState.Minimized)
+                                    {
+                                        lastCurrentPopup.WindowState = FormWindowState.Normal;
+                                    }
+                                    lastCurrentPopup.Focus();
                                 }
                             }
                             else
@@ -197,13 +187,20 @@ namespace GaldaBex
                                 currentPopup.Show();
                             }
                         }
+                        else
+                        {
+                            AGLauncherForm currentPopup = createPopup(gameLayout.FullScreen, url);
+                            gamePopup.Add(gameLayout.AGIN, currentPopup);
+                            gamePopupList.Add(currentPopup);
+                            currentPopup.Show();
+                        }
                     }
-                    else
-                    {
-                        AGLauncherForm currentPopup = createPopup(gameLayout.FullScreen, url);
-                        gamePopupList.Add(currentPopup);
-                        currentPopup.Show();
-                    }
+                }
+                else
+                {
+                    AGLauncherForm currentPopup = createPopup(gameLayout.FullScreen, url);
+                    gamePopupList.Add(currentPopup);
+                    currentPopup.Show();
                 }
             }
             else if (code == null || code.Length == 0 || code.Contains("AGIN") || code.Contains("agin"))
